@@ -64,22 +64,22 @@ public class GameScreenHandler : MonoBehaviour
         {
             
             case 1:
-                Social.ReportProgress("ACHIEVEMENT_ID_SCORE_1", 100.00, (bool success) => { });
+                Social.ReportProgress(LannetoGooglePlay.achievement_first_bounce, 100.00, (bool success) => { });
                 break;
             case 5:
-                Social.ReportProgress("ACHIEVEMENT_ID_SCORE_5", 100.00, (bool success) => { });
+                Social.ReportProgress(LannetoGooglePlay.achievement_5_bounces_in_one_game, 100.00, (bool success) => { });
                 break;
             case 20:
-                Social.ReportProgress("ACHIEVEMENT_ID_SCORE_20", 100.00, (bool success) => { });
+                Social.ReportProgress(LannetoGooglePlay.achievement_20_bounces_in_one_game, 100.00, (bool success) => { });
                 break;
             case 40:
-                Social.ReportProgress("ACHIEVEMENT_ID_SCORE_40", 100.00, (bool success) => { });
+                Social.ReportProgress(LannetoGooglePlay.achievement_40_bounces_in_one_game, 100.00, (bool success) => { });
                 break;
             case 50:
-                Social.ReportProgress("ACHIEVEMENT_ID_SCORE_50", 100.00, (bool success) => { });
+                Social.ReportProgress(LannetoGooglePlay.achievement_50_bounces_in_one_game, 100.00, (bool success) => { });
                 break;
             case 60:
-                Social.ReportProgress("ACHIEVEMENT_ID_SCORE_60", 100.00, (bool success) => { });
+                Social.ReportProgress(LannetoGooglePlay.achievement_60_bounces_in_one_game, 100.00, (bool success) => { });
                 break;
 
         }
@@ -147,7 +147,7 @@ public class GameScreenHandler : MonoBehaviour
         if (currentScore > dataHandler.getIntegerData("Highscore"))
         {
             dataHandler.saveIntegerData("Highscore", currentScore);
-            Social.ReportScore(dataHandler.getIntegerData("Highscore"), "LEADERBOARD_ID_HIGHSCORE", (bool success) => { });
+            Social.ReportScore(dataHandler.getIntegerData("Highscore"), LannetoGooglePlay.leaderboard_bounces, (bool success) => { });
         }
     }
 
@@ -175,7 +175,7 @@ public class GameScreenHandler : MonoBehaviour
 
     public void LearboardBtnClick()
     {
-        PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_HIGHSCORE");
+        PlayGamesPlatform.Instance.ShowLeaderboardUI(LannetoGooglePlay.leaderboard_bounces);
     }
 
     public void AchievementBtnClick()

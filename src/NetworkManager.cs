@@ -43,12 +43,12 @@ public class NetworkManager : MonoBehaviour
 
     public void updateAchievement(string achievementID)
     {
-        
+        Social.ReportProgress(achievementID, 100.00, (bool success) => { });
     }
 
     public void postScoreToLeaderboard(int scoreToPost)
     {
-        
+        Social.ReportScore(scoreToPost, LannetoGooglePlay.leaderboard_bounces, (bool success) => { });
     }
 
     public bool isConnectedToGooglePlayServices()
