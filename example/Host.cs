@@ -1,24 +1,26 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-// Plays the Unity player's part: builds the scenes and prefabs that the scripts name, with blank sprites and
-// sounds, runs the frames and turns typed lines into touches, clicks, collisions and falls.
+// Plays the Unity player's part: builds the scenes and prefabs, runs the frames and turns typed lines into
+// touches, clicks, collisions and falls.
 public class Host
 {
     string scene;
     GameObject screenHandler;
-    // each button, with the object that must be shown for it to work (none: always shown)
+    // each button, with the object that must be shown for it to work (null: always shown)
     readonly Dictionary<string, GameObject> buttons = new Dictionary<string, GameObject>();
 
     public bool quit { get { return Engine.quit; } }
 
     public Host(string playerPrefsPath)
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.Reset();
         Social.Active = null;
         PlayerPrefs.filePath = playerPrefsPath;
@@ -36,8 +38,8 @@ public class Host
         float x = 0;
         float y = 0;
         BallManager ball = Object.FindObjectsOfType<BallManager>().FirstOrDefault();
-        TouchHandler touchArea = Object.FindObjectsOfType<TouchHandler>().FirstOrDefault();
-        DeadZone deadZone = Object.FindObjectsOfType<DeadZone>().FirstOrDefault();
+        GameObject touchArea = GameObject.Find("TouchHandler");
+        GameObject deadZone = GameObject.Find("DeadZone");
         GameObject other = words.Length == 3 ? Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.enabled && c.gameObject.name == words[1] && c.gameObject != ball?.gameObject)?.gameObject : null;
 
         if (command == "frames" && words.Length == 2 && int.TryParse(words[1], out int frames))
@@ -50,7 +52,7 @@ public class Host
         else if (command == "touch" && words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y) && touchArea != null)
         {
             Input.mousePosition = new Vector3(x, y, 0);
-            touchArea.gameObject.SendMessage("OnMouseDown");
+            touchArea.SendMessage("OnMouseDown");
         }
         else if (command == "click" && words.Length == 2 && buttons.TryGetValue(words[1], out GameObject shown))
         {
@@ -67,7 +69,7 @@ public class Host
         }
         else if (line.Trim() == "fall" && ball != null && deadZone != null)
         {
-            deadZone.gameObject.SendMessage("OnTriggerEnter2D", ball.GetComponent<Collider2D>());
+            deadZone.SendMessage("OnTriggerEnter2D", ball.GetComponent<Collider2D>());
         }
         else
         {
@@ -82,7 +84,7 @@ public class Host
         if (scene == "MainMenuScreen")
         {
             MenuScreenHandler menu = screenHandler.GetComponent<MenuScreenHandler>();
-            return FormattableString.Invariant($"scene={scene} music={menu.backgroundMusicSource.GetComponent<AudioSource>().volume} sprite={menu.musicEnabledBtn.GetComponent<Image>().sprite.name}");
+            return $"scene={scene} music={menu.backgroundMusicSource.GetComponent<AudioSource>().volume} sprite={menu.musicEnabledBtn.GetComponent<Image>().sprite?.name}";
         }
         if (scene == "GameScreen")
         {
@@ -90,8 +92,8 @@ public class Host
             AudioSource music = GameObject.Find("BackgroundMusicSource").GetComponent<AudioSource>();
             Color background = Object.FindObjectsOfType<Camera>()[0].backgroundColor;
             Rigidbody2D ball = Object.FindObjectsOfType<Rigidbody2D>().FirstOrDefault();
-            string velocity = ball == null ? "none" : FormattableString.Invariant($"{ball.velocity.x:0.##},{ball.velocity.y:0.##}");
-            return FormattableString.Invariant($"scene={scene} score={game.score_txt.text} balls={Object.FindObjectsOfType<BallManager>().Length} walls={TouchHandler.Instance.placedWalls}/{game.maxPlaceableWallCount} paused={game.pauseMenu.activeSelf} over={game.gameOverMenu.activeSelf} highscore=\"{game.highScore_txt.text}\" music={music.volume},{(music.isPlaying ? "playing" : "stopped")} tutorial={TouchHandler.Instance.gameStartTutorial.activeSelf} background={background.r:0.##},{background.g:0.##},{background.b:0.##} velocity={velocity}");
+            string velocity = ball == null ? "none" : $"{ball.velocity.x:0.##},{ball.velocity.y:0.##}";
+            return $"scene={scene} score={game.score_txt.text} balls={Object.FindObjectsOfType<BallManager>().Length} walls={TouchHandler.Instance.placedWalls}/{game.maxPlaceableWallCount} tutorial={TouchHandler.Instance.gameStartTutorial.activeSelf} paused={game.pauseMenu.activeSelf} over={game.gameOverMenu.activeSelf} highscore=\"{game.highScore_txt.text}\" music={music.volume},{(music.isPlaying ? "playing" : "stopped")} background={background.r:0.##},{background.g:0.##},{background.b:0.##} velocity={velocity}";
         }
         return "scene=" + scene;
     }
@@ -123,7 +125,6 @@ public class Host
         menu.musicEnabledSprite = new Sprite { name = "MusicOn" };
         menu.musicDisabledSprite = new Sprite { name = "MusicOff" };
         menu.clickSound = new AudioClip { name = "Click" };
-        musicButton.GetComponent<Image>().sprite = menu.musicEnabledSprite;
         enter("MainMenuScreen", menu.gameObject);
         buttons["StartGame"] = null;
         buttons["ExitGame"] = null;
@@ -158,7 +159,6 @@ public class Host
         game.score_txt = new GameObject("Score").AddComponent<Text>();
         game.ballPrefab = ballPrefab;
         game.Pause_btn = new GameObject("PauseButton").AddComponent<Button>();
-        game.failedSound = new AudioClip { name = "Failed" };
         game.pauseMenu = new GameObject("PauseMenu");
         game.gameOverMenu = new GameObject("GameOverMenu");
         game.gameOverMenu.AddComponent<Animator>();
@@ -172,7 +172,6 @@ public class Host
         touch.wall = wallPrefab;
         touch.ballPrefab = ballPrefab;
         touch.gameStartTutorial = new GameObject("Tutorial");
-        touch.gameScreenHandler = game.gameObject;
 
         new GameObject("DeadZone").AddComponent<DeadZone>();
         new GameObject("BorderLeft").AddComponent<BoxCollider2D>();

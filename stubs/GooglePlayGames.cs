@@ -1,6 +1,5 @@
-// Stand-in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi, GooglePlayGames.OurUtils) with
-// Unity's Social front (UnityEngine.Social, UnityEngine.SocialPlatforms): a local player signs in once the
-// platform is active; achievements and the best score per leaderboard are kept in memory and printed. No network.
+// Stand-in for Google Play Games with Unity's Social front: a local player signs in once the platform is active;
+// achievements and the best score per leaderboard are kept in memory and printed. No network.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames;
@@ -86,8 +85,7 @@ namespace UnityEngine
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            bool kept = localUser.authenticated && progress > Active.achievements.GetValueOrDefault(achievementID);
-            if (kept)
+            if (localUser.authenticated && progress > Active.achievements.GetValueOrDefault(achievementID))
             {
                 Active.achievements[achievementID] = progress;
                 Logger.d("achievement " + achievementID + " " + progress + "%");
@@ -97,8 +95,7 @@ namespace UnityEngine
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            bool kept = localUser.authenticated && score > Active.scores.GetValueOrDefault(board);
-            if (kept)
+            if (localUser.authenticated && score > Active.scores.GetValueOrDefault(board))
             {
                 Active.scores[board] = score;
                 Logger.d("score " + score + " on " + board);

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.SceneManagement): the members that
-// the game's scripts call, and in Engine what the player does to run them (frames, messages, scene loads).
-// No rendering, physics simulation or sound output.
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.SceneManagement): what the scripts
+// call, and in Engine what the player does to run them. No rendering, physics simulation or sound output.
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -20,7 +19,6 @@ namespace UnityEngine
         public static void Reset()
         {
             live.Clear();
-            scenes.Clear();
             sceneToLoad = null;
             quit = false;
             Time.timeScale = 1;
@@ -63,7 +61,6 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = new GameObject(original.name) { tag = original.tag };
-            copy.components.Clear();
             copy.components.AddRange(original.components.Select(c => c.CopyTo(copy)));
             copy.transform.position = position;
             copy.SendMessage("Awake");
@@ -90,15 +87,14 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keptOnLoad;
-        public string tag = "Untagged";
+        public string tag;
         public bool activeSelf { get; private set; } = true;
         public GameObject gameObject { get { return this; } }
-        public Transform transform { get { return GetComponent<Transform>(); } }
+        public readonly Transform transform = new Transform();
 
         public GameObject(string name)
         {
             this.name = name;
-            AddComponent<Transform>();
             Engine.live.Add(this);
         }
 
@@ -127,7 +123,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
-            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
+            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
             {
                 behaviour.Call(methodName, value);
             }
@@ -152,7 +148,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component
+    public class Transform
     {
         public Vector3 position;
     }
@@ -390,12 +386,10 @@ namespace UnityEngine
     public class Camera : Component
     {
         public Color backgroundColor;
-        public float orthographicSize = 5;
-
-        // a portrait screen of 1080 x 1920 pixels, the camera at the world's origin
+        // a portrait screen of 1080 x 1920 pixels; the camera at the world's origin, 5 units from middle to top
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            return new Vector3((position.x - 540) / 960 * orthographicSize, (position.y - 960) / 960 * orthographicSize, position.z);
+            return new Vector3((position.x - 540) / 192, (position.y - 960) / 192, position.z);
         }
     }
 }
