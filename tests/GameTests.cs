@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -151,10 +152,13 @@ public class GameTests
     {
         inGame();
         launch(2);
+        List<int> limits = new List<int>();
         for (int hits = 0; hits < 57; hits++)
         {
             play("touch 540 960", "hit Wall 0", "frames 20");
+            limits.Add(GameScreenHandler.Instance.maxPlaceableWallCount);
         }
+        Assert.Equal(new[] { 3, 4, 5, 6 }, limits.Distinct());
         Assert.Contains("score=60 balls=4 walls=1/6", play("frames 1"));
         Assert.Equal(120, firstBall().forceMultiplier);
         string[] ids = typeof(LannetoGooglePlay).GetFields().Select(f => (string)f.GetValue(null)).ToArray();
