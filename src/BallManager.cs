@@ -52,10 +52,9 @@ public class BallManager : MonoBehaviour
         {
             float centerDistance = transform.position.x * 3;
 
-            float calculatedX = centerDistance;
             float calculatedY = (forceStrenght + forceMultiplier) * Time.smoothDeltaTime;
 
-            rigidbody2D.AddForce(new Vector2(calculatedX / 2, calculatedY / 2), ForceMode2D.Impulse);
+            rigidbody2D.AddForce(new Vector2(centerDistance / 2, calculatedY / 2), ForceMode2D.Impulse);
         }
 
         if (coll.gameObject.tag == "Wall")
@@ -72,20 +71,18 @@ public class BallManager : MonoBehaviour
             {
                 float centerDistance = transform.position.x * 3;
 
-                float calculatedX = centerDistance;
                 float calculatedY = (forceStrenght + forceMultiplier) * Time.smoothDeltaTime;
 
-                rigidbody2D.AddForce(new Vector2(calculatedX, calculatedY), ForceMode2D.Impulse);
+                rigidbody2D.AddForce(new Vector2(centerDistance, calculatedY), ForceMode2D.Impulse);
             }
 
             if (direction == -1)
             {
                 float centerDistance = transform.position.x * 3 * -1;
 
-                float calculatedX = centerDistance;
                 float calculatedY = (forceStrenght + forceMultiplier) * Time.smoothDeltaTime;
 
-                rigidbody2D.AddForce(new Vector2(calculatedX * -1, calculatedY), ForceMode2D.Impulse);
+                rigidbody2D.AddForce(new Vector2(centerDistance * -1, calculatedY), ForceMode2D.Impulse);
             }
 
         }
