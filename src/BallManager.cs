@@ -90,20 +90,20 @@ public class BallManager : MonoBehaviour
         if(coll.gameObject.name == "BorderLeft")
         {
             rigidbody2D.AddRelativeForce(new Vector2(forceStrenght * Time.smoothDeltaTime, 0) / 2, ForceMode2D.Impulse);
-            rigidbody2D.GetComponent<BallManager>().direction = 1;
+            direction = 1;
             
         }
 
         if (coll.gameObject.name == "BorderRight")
         {
-            rigidbody2D.GetComponent<Rigidbody2D>().AddRelativeForce(new Vector2(-forceStrenght * Time.smoothDeltaTime, 0) / 2, ForceMode2D.Impulse);
-            rigidbody2D.GetComponent<BallManager>().direction = -1;
+            rigidbody2D.AddRelativeForce(new Vector2(-forceStrenght * Time.smoothDeltaTime, 0) / 2, ForceMode2D.Impulse);
+            direction = -1;
             
         }
 
         if (coll.gameObject.name == "BorderTop")
         {
-            rigidbody2D.GetComponent<Rigidbody2D>().AddRelativeForce(new Vector2(0, -(forceStrenght + forceMultiplier) * Time.smoothDeltaTime), ForceMode2D.Impulse);
+            rigidbody2D.AddRelativeForce(new Vector2(0, -(forceStrenght + forceMultiplier) * Time.smoothDeltaTime), ForceMode2D.Impulse);
         }
     }
 }
