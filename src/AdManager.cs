@@ -22,7 +22,7 @@ public class AdManager : MonoBehaviour
         adCounter = 0;
     }
 
-    public void showAdd()
+    public void showAd()
     {
         if (Advertisement.IsReady())
         {

@@ -126,7 +126,7 @@ public class GameScreenHandler : MonoBehaviour
 
         if (gameOver)
         {
-            AdManager.Instance.showAdd();
+            AdManager.Instance.showAd();
 
             Debug.Log(dataHandler.getIntegerData("Highscore"));
 
