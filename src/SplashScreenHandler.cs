@@ -21,7 +21,7 @@ public class SplashScreenHandler : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transitionTimer = transitionTimer - 1 * Time.smoothDeltaTime;
+        transitionTimer = transitionTimer - Time.smoothDeltaTime;
 
         if (transitionTimer <= 0)
         {

@@ -25,7 +25,7 @@ public class WallManager : MonoBehaviour
     {
         if (hit)
         {
-            animationTimer = animationTimer - 1 * 10 * Time.smoothDeltaTime;
+            animationTimer = animationTimer - 10 * Time.smoothDeltaTime;
             animator.SetBool("hitted", true);
 
             if (animationTimer <= 0)
